@@ -130,7 +130,7 @@ namespace ConsoleApplication1
 
               
                 Prostart.Arguments = lvregpath;
-                Prostart.FileName = "C:\\Program Files\\Contoso\\Contoso\\Lvreg.exe";
+                Prostart.FileName = Environment.GetEnvironmentVariable("LVREG_PATH") ?? "C:\\Program Files\\Contoso\\Contoso\\Lvreg.exe";
 
                 Process pro = new Process();
                 pro.StartInfo = Prostart;

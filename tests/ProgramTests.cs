@@ -98,5 +98,39 @@ namespace ConsoleApplication1
             Assert.Equal("check the input command is missing paramters", output);
             Assert.False(File.Exists(dst));
         }
+
+        [Fact]
+        public void ReadCalValueReturnsByte66OfTheEeprom()
+        {
+            byte[] eeprom = new byte[128];
+            for (int i = 0; i < eeprom.Length; i++)
+            {
+                eeprom[i] = (byte)(i * 3);
+            }
+            File.WriteAllBytes(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "eeprom.bin"), eeprom);
+            Environment.SetEnvironmentVariable("LVREG_PATH", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Lvreg.exe"));
+            try
+            {
+                Assert.Equal("198", new Program().readCalValue());
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("LVREG_PATH", null);
+            }
+        }
+
+        [Fact]
+        public void LvregCommanddReturnsEmptyWhenTheToolIsMissing()
+        {
+            Environment.SetEnvironmentVariable("LVREG_PATH", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "missing", "Lvreg.exe"));
+            try
+            {
+                Assert.Equal("", Program.LvregCommandd("lvreg.exe eeprom read 66"));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("LVREG_PATH", null);
+            }
+        }
     }
 }
