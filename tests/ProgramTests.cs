@@ -100,6 +100,15 @@ namespace ConsoleApplication1
         }
 
         [Fact]
+        public void PrintsTheExampleWithoutArguments()
+        {
+            string[] lines = Run().Split('\n');
+
+            Assert.StartsWith("example kdraw.exe -text \"hello\"", lines[0]);
+            Assert.Equal("check the input command is missing paramters", lines[1].Trim());
+        }
+
+        [Fact]
         public void ReadCalValueReturnsByte66OfTheEeprom()
         {
             byte[] eeprom = new byte[128];
