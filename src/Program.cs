@@ -92,7 +92,10 @@ namespace ConsoleApplication1
                                 // The text is drawn onto the loaded bitmap in black Arial at the
                                 // given point size, with (x, y) as the top-left corner of the
                                 // text.
-                                YourGraphc.DrawString(text,new Font("Arial", size, FontStyle.Regular), Brushes.Black, new Point(pos_rw_qrw_x, pos_rw_qrw_y));
+                                using (Font YourFont = new Font("Arial", size, FontStyle.Regular))
+                                {
+                                    YourGraphc.DrawString(text, YourFont, Brushes.Black, new Point(pos_rw_qrw_x, pos_rw_qrw_y));
+                                }
                                 // A copy of the drawn bitmap is saved rather than the source
                                 // object, so the file at bitmapsrc is only read, never written.
                                 using (Bitmap ImageSave = new Bitmap(YourPicture))
@@ -132,24 +135,26 @@ namespace ConsoleApplication1
                 Prostart.Arguments = lvregpath;
                 Prostart.FileName = Environment.GetEnvironmentVariable("LVREG_PATH") ?? "C:\\Program Files\\Contoso\\Contoso\\Lvreg.exe";
 
-                Process pro = new Process();
-                pro.StartInfo = Prostart;
+                using (Process pro = new Process())
+                {
+                    pro.StartInfo = Prostart;
 
                
-                pro.EnableRaisingEvents = true;
-                pro.OutputDataReceived += new DataReceivedEventHandler
-                                (
-                               (sender, e) => { outputBuilder.Append(e.Data); }
-                  );
+                    pro.EnableRaisingEvents = true;
+                    pro.OutputDataReceived += new DataReceivedEventHandler
+                                    (
+                                   (sender, e) => { outputBuilder.Append(e.Data); }
+                      );
 
 
-                pro.Start();
-                // Output is read asynchronously, line by line, and each line is appended without a
-                // separator, so multi-line output comes back as one joined string.
-                pro.BeginOutputReadLine();
-                pro.WaitForExit();
-                pro.CancelOutputRead();
-                output = outputBuilder.ToString();
+                    pro.Start();
+                    // Output is read asynchronously, line by line, and each line is appended without a
+                    // separator, so multi-line output comes back as one joined string.
+                    pro.BeginOutputReadLine();
+                    pro.WaitForExit();
+                    pro.CancelOutputRead();
+                    output = outputBuilder.ToString();
+                }
 
             }
             catch(Exception) { }
@@ -157,7 +162,7 @@ namespace ConsoleApplication1
         public  string readCalValue()
         { 
         // The whole string is passed as the argument line of the executable named in FileName.
-        return LvregCommandd("lvreg.exe eeprom read 66");
+        return LvregCommandd("eeprom read 66");
         }
     }
     }

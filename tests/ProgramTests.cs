@@ -134,7 +134,7 @@ namespace ConsoleApplication1
             Environment.SetEnvironmentVariable("LVREG_PATH", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "missing", "Lvreg.exe"));
             try
             {
-                Assert.Equal("", Program.LvregCommandd("lvreg.exe eeprom read 66"));
+                Assert.Equal("", Program.LvregCommandd("eeprom read 66"));
             }
             finally
             {

@@ -12,7 +12,7 @@ namespace Lvreg
             int n = args.Length;
             int address;
             string image = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "eeprom.bin");
-            if (n < 3 || args[n - 3] != "eeprom" || args[n - 2] != "read" || !int.TryParse(args[n - 1], out address) || address < 0)
+            if (n != 3 || args[n - 3] != "eeprom" || args[n - 2] != "read" || !int.TryParse(args[n - 1], out address) || address < 0)
             {
                 Console.Error.WriteLine("usage: Lvreg.exe eeprom read ADDRESS");
                 return 1;
