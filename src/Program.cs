@@ -11,8 +11,8 @@ namespace ConsoleApplication1
             {
                 try {
 
-                    int pos_rw_qrw_x = 0;
-                    int pos_rw_qrw_y = 0;
+                    int pos_x = 0;
+                    int pos_y = 0;
                     int size = 0;
                     string text = "";
                     string bitmapsrc = "";
@@ -51,14 +51,14 @@ namespace ConsoleApplication1
                             else if (argUpper == "-X")
                             {
                                 value = args[i + 1];
-                                pos_rw_qrw_x = int.Parse(value);
+                                pos_x = int.Parse(value);
 
 
                             }
                             else if (argUpper == "-Y")
                             {
                                 value = args[i + 1];
-                                pos_rw_qrw_y = int.Parse(value);
+                                pos_y = int.Parse(value);
 
                             }
                             else if (argUpper == "-BITMAPSRC")
@@ -80,7 +80,7 @@ namespace ConsoleApplication1
                     // All six values must be set: x and y strictly positive, size non-zero. A zero
                     // coordinate or a missing flag falls through to the "missing paramters"
                     // message instead of drawing.
-                    if ((pos_rw_qrw_x > 0) && (pos_rw_qrw_y > 0) && (size != 0) && (text != "") && (bitmapsrc != "") && (bitmapdst != ""))
+                    if ((pos_x > 0) && (pos_y > 0) && (size != 0) && (text != "") && (bitmapsrc != "") && (bitmapdst != ""))
                     {
 
 
@@ -94,7 +94,7 @@ namespace ConsoleApplication1
                                 // text.
                                 using (Font YourFont = new Font("Arial", size, FontStyle.Regular))
                                 {
-                                    YourGraphc.DrawString(text, YourFont, Brushes.Black, new Point(pos_rw_qrw_x, pos_rw_qrw_y));
+                                    YourGraphc.DrawString(text, YourFont, Brushes.Black, new Point(pos_x, pos_y));
                                 }
                                 // A copy of the drawn bitmap is saved rather than the source
                                 // object, so the file at bitmapsrc is only read, never written.
