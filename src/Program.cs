@@ -117,7 +117,7 @@ namespace ConsoleApplication1
                     throw;
                     }
             }
-        public static string LvregCommandd(string lvregpath)
+        public static string LvregCommandd(string arguments)
         {
             string output="";
             try
@@ -132,7 +132,7 @@ namespace ConsoleApplication1
                 Prostart.UseShellExecute = false;
 
               
-                Prostart.Arguments = lvregpath;
+                Prostart.Arguments = arguments;
                 Prostart.FileName = Environment.GetEnvironmentVariable("LVREG_PATH") ?? "C:\\Program Files\\Contoso\\Contoso\\Lvreg.exe";
 
                 using (Process pro = new Process())
