@@ -9,10 +9,9 @@ namespace Lvreg
     {
         static int Main(string[] args)
         {
-            int n = args.Length;
             int address;
             string image = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "eeprom.bin");
-            if (n != 3 || args[n - 3] != "eeprom" || args[n - 2] != "read" || !int.TryParse(args[n - 1], out address) || address < 0)
+            if (args.Length != 3 || args[0] != "eeprom" || args[1] != "read" || !int.TryParse(args[2], out address) || address < 0)
             {
                 Console.Error.WriteLine("usage: Lvreg.exe eeprom read ADDRESS");
                 return 1;
